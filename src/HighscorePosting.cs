@@ -68,13 +68,13 @@ public class HighscorePosting {
 	}
   
   bool ScoreOwnerAvailable() {
-    return keyboard.done;
+    return Application.isWebPlayer ? WebPlayerPrompt.done : keyboard.done;
   }
   
   string GetScoreOwnerName(int maxLength) {
     string result = string.Empty;
     
-    result = keyboard.text;
+    result = Application.isWebPlayer ? WebPlayerPrompt.text : keyboard.text;
     result = result.Trim();
     for (int i = 0; i < maxLength; i++) {
       result += " ";

@@ -188,8 +188,9 @@ public class Level : MonoBehaviour {
 		// create sections
 		sectionCount = 5 + levelNumber/2;
 		
-		// reset egg spawner
+		// reset egg spawner and island models
 		EggSpawner.Reset();
+		Island.Reset();
 		
 		if(levelNumber > maxLevel)
 		{
@@ -550,6 +551,7 @@ public class Level : MonoBehaviour {
 		}
 		
 		sfxApplause.Play();
+		medal = Player.instance.lives;
 		if(medal > 0)
 		{
 			sfxMedals[medal-1].Play();
@@ -567,7 +569,9 @@ public class Level : MonoBehaviour {
 		
 		LevelScore levelScore = new LevelScore();		
 		levelScore.Read(levelNumber);
-		medal = Player.instance.lives;
+		if(Player.instance.score > levelScore.score){
+			NewRecord();
+		}
 		
 		if(levelNumber < levelCount +3)
 		{

@@ -635,6 +635,7 @@ public class Player:MonoBehaviour
 		thunderSource.Play();
 		
 		Enemy[]		enemies					= FindObjectsOfType(typeof(Enemy)) as Enemy[];		
+		int			struck					= 0;
 		if (enemies.Length > 0)
 		{
 			float		dist;
@@ -652,10 +653,11 @@ public class Player:MonoBehaviour
 				thunder								.height				= thunder.width * 2.0f;
 				thunder								.center.y			= thunder.height / 2;
 				enemy.Electrocute(enemy.transform.position - Vector3.up, Random.Range(300, 400));
+				struck++;
 			}
 		}
-		// Points are given for every Enemy found, including those skipped as out of range.
-		Points(enemies.Length * pointsEnemyElectrocuted);
+		// Points are given for the struck enemies only.
+		Points(struck * pointsEnemyElectrocuted);
 		
 		Vector3		expPos				= PlayerCamera.instance.transform.forward;
 		expPos.y						= 0;

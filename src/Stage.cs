@@ -15,6 +15,7 @@ public class Stage : MonoBehaviour {
 	private StageSection currentSection;
 	
 	void Start () {
+		StageSection.instanceCount = 0;
 		StartCoroutine(StageSectionManagement());
 	}
 	
@@ -30,8 +31,14 @@ public class Stage : MonoBehaviour {
 			Vector3 pos = Vector3.forward * i * 35;
 			StageSection section = Instantiate(sections[i], pos, Quaternion.identity)
 												as StageSection;
+			if(firstSection == null) {
+				firstSection = section;
+			} else {
+				currentSection.nextSection = section;
+			}
+			currentSection = section;
 		}
-
+		currentSection = firstSection;
 
 		while(true) {
 			//check current section

@@ -7,11 +7,11 @@ public class StageSection : MonoBehaviour {
 	public int id;
 	public StageSection nextSection;
 
-	private static int instanceCount = 0;
+	public static int instanceCount = 0;
 
 	/// <summary>
-	/// Ids follow creation order across all sections, because the counter is static and never
-	/// reset.
+	/// Ids follow creation order across all sections; Stage resets the static counter when it
+	/// starts.
 	/// </summary>
 	void Start () {
 		id = instanceCount;

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// All behaviour comes from Enemy; this type only names the eel variant.
+/// </summary>
+public class Eel : Enemy {
+
+}

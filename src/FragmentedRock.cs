@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Component with no members; only the type names the broken rock that replaces a blown RockObstacle.
+/// </summary>
+public class FragmentedRock : MonoBehaviour {
+
+}
