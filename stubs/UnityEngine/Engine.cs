@@ -16,6 +16,7 @@ namespace UnityEngine
 		internal static List<Pending> invokes = new List<Pending>();
 		static List<(Object target, float due)> destroys = new List<(Object, float)>();
 		internal static string pendingScene;
+		internal static int pendingFrames;
 		internal static AsyncOperation pendingOperation;
 		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
@@ -147,7 +148,7 @@ namespace UnityEngine
 		/// <summary>One frame: scene load, Start, FixedUpdate, physics, coroutines and Invokes, Update, OnGUI, destroys, time.</summary>
 		internal static void Frame()
 		{
-			if (pendingScene != null) Load();
+			if (pendingScene != null && pendingFrames-- <= 0) Load();
 			for (bool more = true; more; ) {
 				more = false;
 				foreach (MonoBehaviour b in Behaviours().Where(b => !b.started && b.enabled && !b.destroyed)) {

@@ -15,7 +15,7 @@ namespace UnityEngine
 
 		public static void Load(string scene)
 		{
-			Engine.pendingScene = scene;
+			Application.LoadLevel(scene);
 			Frames(1);
 		}
 

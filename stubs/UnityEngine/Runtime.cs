@@ -46,12 +46,13 @@ namespace UnityEngine
 		public static bool isWebPlayer { get { return platform == RuntimePlatform.OSXWebPlayer || platform == RuntimePlatform.WindowsWebPlayer; } }
 		public static int targetFrameRate;
 
-		/// <summary>The host's scene loader builds the named scene at the next frame.</summary>
-		public static void LoadLevel(string name) { Engine.pendingScene = name; }
+		/// <summary>The host's scene loader builds the named scene at the next frame (an async load one frame later).</summary>
+		public static void LoadLevel(string name) { Engine.pendingScene = name; Engine.pendingFrames = 0; }
 
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
 			Engine.pendingScene = name;
+			Engine.pendingFrames = 1;
 			return Engine.pendingOperation = new AsyncOperation();
 		}
 
