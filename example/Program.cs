@@ -31,7 +31,11 @@ public static class Program
 				case "screen": foreach (GUIRecord r in Host.Screen) Console.WriteLine(r); break;
 				case "state": State(); break;
 				case "prefs": foreach (var p in Host.Prefs) Console.WriteLine(p.Key + " = " + p.Value); break;
-				case "load": Host.Load(rest); break;
+				case "load":
+					string[] scene = rest.Split(' ');
+					if (scene.Length > 1) Level.loadMenuIndex = Enum.Parse<MainMenuGUI.ScreenMenu>(scene[1], true);
+					Host.Load(scene[0]);
+					break;
 				case "quit": return;
 				case "": break;
 				default: Console.WriteLine("unknown command: " + word[0]); break;

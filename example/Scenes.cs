@@ -30,7 +30,7 @@ public static class Scenes
 
 	static Texture2D Art(string name)
 	{
-		(int w, int h) = sizes.TryGetValue(name, out var s) ? s : (128, 128);
+		(int w, int h) = sizes.TryGetValue(name.TrimEnd('0', '1', '2'), out var s) ? s : (128, 128);
 		return new Texture2D(w, h) { name = name };
 	}
 
@@ -42,20 +42,20 @@ public static class Scenes
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) {
 			if (f.GetValue(c) != null && !(f.GetValue(c) is Object o && !o)) continue;
 			Type t = f.FieldType, e = t.IsArray ? t.GetElementType() : t;
-			Func<object> make = null;
-			if (e == typeof(Texture2D)) make = () => Art(f.Name);
-			else if (e == typeof(AudioClip)) make = () => new AudioClip { name = f.Name };
-			else if (e == typeof(Material)) make = () => new Material(f.Name);
-			else if (e == typeof(Color)) make = () => new Color(0.5f, 0.6f, 0.7f);
-			else if (e == typeof(GUIStyle)) make = () => Style(f.Name);
-			else if (e == typeof(GUISkin)) make = () => new GUISkin { name = f.Name };
-			else if (e == typeof(PlatformTexture)) make = () => new PlatformTexture { phone = Art(f.Name + "Phone"), desktop = Art(f.Name) };
-			else if (e == typeof(AudioSource) || e == typeof(Animation) || e == typeof(GUIText)) make = () => c.gameObject.AddComponent(e);
-			else if (e == typeof(Renderer)) make = () => new GameObject(f.Name).AddComponent<MeshRenderer>().Named(f.Name);
+			Func<string, object> make = null;
+			if (e == typeof(Texture2D)) make = Art;
+			else if (e == typeof(AudioClip)) make = name => new AudioClip { name = name };
+			else if (e == typeof(Material)) make = name => new Material(name);
+			else if (e == typeof(Color)) make = name => new Color(0.5f, 0.6f, 0.7f);
+			else if (e == typeof(GUIStyle)) make = Style;
+			else if (e == typeof(GUISkin)) make = name => new GUISkin { name = name };
+			else if (e == typeof(PlatformTexture)) make = name => new PlatformTexture { phone = Art(name + "Phone"), desktop = Art(name) };
+			else if (e == typeof(AudioSource) || e == typeof(Animation) || e == typeof(GUIText)) make = name => c.gameObject.AddComponent(e);
+			else if (e == typeof(Renderer)) make = name => new GameObject(name).AddComponent<MeshRenderer>().Named(name);
 			if (make == null) continue;
-			if (!t.IsArray) { f.SetValue(c, make()); continue; }
+			if (!t.IsArray) { f.SetValue(c, make(f.Name)); continue; }
 			Array a = Array.CreateInstance(e, 3);
-			for (int i = 0; i < a.Length; i++) a.SetValue(make(), i);
+			for (int i = 0; i < a.Length; i++) a.SetValue(make(f.Name + i), i);
 			f.SetValue(c, a);
 		}
 		return c;
@@ -239,7 +239,8 @@ public static class Scenes
 	{
 		GameObject heart = Prefab("heart", "heart", 0.6f);
 		GameObject speedBoost = level.speedBoostPrefab.gameObject;
-		GameObject jumpBoost = Prefab<JumpBoost>("jumpBoost", "jumpBoost", 1).gameObject;
+		JumpBoost jumpBoost = Prefab<JumpBoost>("jumpBoost", "jumpBoost", 1);
+		jumpBoost.force = 8;
 		GameObject cameraView = Prefab("cameraView", "cameraView");
 		BoxCollider zone = cameraView.AddComponent<BoxCollider>();
 		zone.size = new Vector3(12, 6, 8);
@@ -254,7 +255,7 @@ public static class Scenes
 		GameObject[] patterns = new GameObject[6];
 		for (int i = 0; i < patterns.Length; i++) {
 			SurroundedBonus ring = Prefab<SurroundedBonus>("pattern" + i);
-			ring.bonus = new[] { speedBoost, heart, jumpBoost, power.gameObject, speedBoost, heart }[i];
+			ring.bonus = new[] { speedBoost, heart, jumpBoost.gameObject, power.gameObject, speedBoost, heart }[i];
 			ring.obstacles = i == 3 ? new[] { level.refTrunk, shark.gameObject, level.refTrunk, null } : new[] { level.refTrunk, null, level.refOctopus, null, shark.gameObject };
 			patterns[i] = ring.gameObject;
 		}

@@ -24,14 +24,40 @@ public static class Play
 		Host.Load(scene);
 	}
 
+	/// <summary>The menu at the page the game scene would ask for, past the welcome's 2.5 s.</summary>
+	public static void Menu(MainMenuGUI.ScreenMenu page = MainMenuGUI.ScreenMenu.Welcome, RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
+	{
+		Start("splash", platform);
+		Level.loadMenuIndex = page;
+		Host.Load("mainMenu");
+		Host.Frames(130);
+	}
+
+	/// <summary>The game scene at the level, up to the race start.</summary>
+	public static void Game(int level, RuntimePlatform platform = RuntimePlatform.LinuxPlayer, bool race = true)
+	{
+		Level.levelNumber = level;
+		Host.Platform = platform;
+		Host.Load("game");
+		if (race) Host.Frames(251);
+	}
+
+	public static void TapMain(int button)
+	{
+		Rect r = Host.Screen.Where(b => b.style.StartsWith("mainButtonsStyle")).ElementAt(button).rect;
+		Host.Tap(r.x + r.width / 2, r.y + r.height / 2);
+		Host.Frames(1);
+	}
+
 	public static IEnumerable<GUIRecord> Drawn(string content) { return Host.Screen.Where(r => r.content == content); }
 
 	public static bool Shows(string content) { return Drawn(content).Any(); }
 
-	/// <summary>Taps the middle of the first control showing that content (or style).</summary>
+	/// <summary>Taps the middle of the first control showing that content (or style), then draws the next frame.</summary>
 	public static void Tap(string content)
 	{
 		Rect r = Host.Screen.First(g => g.content == content || g.style == content).rect;
 		Host.Tap(r.x + r.width / 2, r.y + r.height / 2);
+		Host.Frames(1);
 	}
 }

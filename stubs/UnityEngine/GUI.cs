@@ -48,7 +48,7 @@ namespace UnityEngine
 
 		static void Record(string kind, Rect rect, string content, GUIStyle style)
 		{
-			records.Add(new GUIRecord { kind = kind, rect = rect, content = content, style = style == null ? null : style.name });
+			records.Add(new GUIRecord { kind = kind, rect = rect, content = content, style = style == null ? string.Empty : style.name });
 		}
 
 		static string Name(Texture t) { return t == null ? "(none)" : t.name; }

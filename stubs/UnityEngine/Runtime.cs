@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -95,31 +94,25 @@ namespace UnityEngine
 		public static void Log(object message) { Host.Log(message == null ? "Null" : message.ToString()); }
 	}
 
-	/// <summary>A real HTTP GET: error is null on success, else the reason.</summary>
+	/// <summary>A real HTTP GET, made at once: error is null on success, else the reason.</summary>
 	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-		readonly Task<string> request;
-		string failure;
+		public string error;
+		public string text = string.Empty;
 
 		public WWW(string url)
 		{
-			request = Task.Run(async () => {
-				try {
-					using HttpResponseMessage response = await client.GetAsync(url);
-					string body = await response.Content.ReadAsStringAsync();
-					if (!response.IsSuccessStatusCode) failure = (int)response.StatusCode + " " + response.ReasonPhrase;
-					return body;
-				} catch (Exception e) {
-					failure = e.Message;
-					return string.Empty;
-				}
-			});
+			try {
+				using HttpResponseMessage response = client.GetAsync(url).Result;
+				text = response.Content.ReadAsStringAsync().Result;
+				if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
+			} catch (Exception e) {
+				error = e.GetBaseException().Message;
+			}
 		}
 
-		public bool isDone { get { return request.IsCompleted; } }
-		public string error { get { request.Wait(); return failure; } }
-		public string text { get { return request.Result; } }
+		public bool isDone { get { return true; } }
 		public static string EscapeURL(string s) { return System.Net.WebUtility.UrlEncode(s); }
 	}
 
