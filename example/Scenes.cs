@@ -237,37 +237,41 @@ public static class Scenes
 
 	static void Stage(Player player, FoamQuad foam, Level level)
 	{
-		GameObject heart = Prefab("heart", "heart", 0.6f);
-		GameObject speedBoost = level.speedBoostPrefab.gameObject;
 		JumpBoost jumpBoost = Prefab<JumpBoost>("jumpBoost", "jumpBoost", 1);
 		jumpBoost.force = 8;
+		GameObject[] bonuses = { level.speedBoostPrefab.gameObject, Prefab("heart", "heart", 0.6f), jumpBoost.gameObject };
 		GameObject cameraView = Prefab("cameraView", "cameraView");
 		BoxCollider zone = cameraView.AddComponent<BoxCollider>();
-		zone.size = new Vector3(12, 6, 8);
+		zone.size = new Vector3(6, 8, 6);
 		zone.isTrigger = true;
 		Shark shark = Item(Prefab<Shark>("shark", "shark", 0.5f), foam, 1);
 		shark.proximityTriggerRadius = 3;
 		shark.gameObject.AddComponent<Animation>();
 		shark.gameObject.AddComponent<Rigidbody>().useGravity = false;
-		SuperPowerBoost power = Prefab<SuperPowerBoost>("superPowerBoost", "Untagged", 0, 2);
-		power.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		SurroundedBonus powerRing = Prefab<SurroundedBonus>("powerRing");
+		powerRing.bonus = Prefab<SuperPowerBoost>("superPowerBoost", "Untagged", 0, 2).gameObject;
+		powerRing.bonus.AddComponent<Rigidbody>().isKinematic = true;
+		powerRing.obstacles = new[] { level.refTrunk, shark.gameObject, level.refTrunk, shark.gameObject };
+		GameObject[] obstacles = { level.refTrunk, level.refOctopus, shark.gameObject };
 
-		GameObject[] patterns = new GameObject[6];
-		for (int i = 0; i < patterns.Length; i++) {
-			SurroundedBonus ring = Prefab<SurroundedBonus>("pattern" + i);
-			ring.bonus = new[] { speedBoost, heart, jumpBoost.gameObject, power.gameObject, speedBoost, heart }[i];
-			ring.obstacles = i == 3 ? new[] { level.refTrunk, shark.gameObject, level.refTrunk, null } : new[] { level.refTrunk, null, level.refOctopus, null, shark.gameObject };
-			patterns[i] = ring.gameObject;
-		}
-		patterns[4] = cameraView;
-
+		// each section's patterns ring its own kind of bonus with obstacles that grow with the level
 		Stage stage = Make("Stage", "Untagged", Vector3.zero).AddComponent<Stage>();
 		stage.sections = new StageSection[12];
 		for (int i = 0; i < stage.sections.Length; i++) {
+			GameObject[] patterns = new GameObject[6];
+			for (int k = 0; k < patterns.Length; k++) {
+				SurroundedBonus ring = Prefab<SurroundedBonus>("pattern" + k);
+				ring.bonus = bonuses[i % bonuses.Length];
+				ring.radius = 2.5f;
+				ring.obstacles = new[] { level.refTrunk, obstacles[k / 2], null, obstacles[k / 2] };
+				patterns[k] = ring.gameObject;
+			}
 			StageSection section = Prefab<StageSection>("stageSection" + i);
 			GameObject root = section.gameObject;
 			root.transform.position = Vector3.forward * i * StageSection.length;
 			Child(root, Prefab<PatternSpawner>("patternSpawner").gameObject, new Vector3(0, 0, 17)).GetComponent<PatternSpawner>().patterns = patterns;
+			Child(root, powerRing.gameObject, new Vector3(-9, 0, 28));
+			Child(root, cameraView, new Vector3(9, 3, 30));
 			Child(root, Prefab<IslandObstacle>("islandObstacle").gameObject, new Vector3(-12, 0, 5)).GetComponent<IslandObstacle>().models = level.islandPrefab.models;
 			Child(root, Prefab<IslandLow>("islandLow").gameObject, new Vector3(12, 0, 25)).GetComponent<IslandLow>().models = level.islandPrefab.models;
 			Child(root, level.mountainPrefab.gameObject, new Vector3(-60, 0, 20));

@@ -79,7 +79,7 @@ public class InGameGUI : MonoBehaviour {
 		}else{
 			GUI.Label(Line(0), "Level " + (Level.levelNumber+1));
 		}
-		int count = (int)(Level.instance.tGameStatusChange - Time.timeSinceLevelLoad) + 1;
+		int count = Mathf.CeilToInt(Level.instance.tGameStatusChange - Time.timeSinceLevelLoad);
 		GUI.Label(Line(1), count.ToString());
 	}
 	

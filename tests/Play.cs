@@ -39,7 +39,18 @@ public static class Play
 		Level.levelNumber = level;
 		Host.Platform = platform;
 		Host.Load("game");
-		if (race) Host.Frames(251);
+		if (race) Host.Frames(275);
+	}
+
+	public static T[] All<T>() where T : Object { return (T[])Object.FindObjectsOfType(typeof(T)); }
+
+	public static GameObject[] Tagged(string tag) { return All<GameObject>().Where(g => g.tag == tag).ToArray(); }
+
+	/// <summary>Puts the rider at the point and lets one frame run.</summary>
+	public static void Ride(Vector3 at, int frames = 1)
+	{
+		Player.instance.transform.position = at;
+		Host.Frames(frames);
 	}
 
 	public static void TapMain(int button)
