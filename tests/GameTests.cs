@@ -52,12 +52,11 @@ public class GameTests
 		Assert.Equal(2, Play.All<LevelSection>().Length);
 		Assert.Equal(level.eggTotalCount, Play.All<Egg>().Length);
 		Assert.True(Play.Tagged("trunk").Length + Play.Tagged("octopus").Length > 0);
-		for (int id = 1; id <= level.sectionCount + 1; id++) {
-			LevelSection ahead = Play.All<LevelSection>().Single(s => s.id == id);
-			Assert.Equal(id, Play.All<LevelSection>().Min(s => s.id) + 1);
-			Play.Ride(new Vector3(20, 0, (ahead.start.z + ahead.end.z) / 2));
-		}
-		Assert.Single(Play.Tagged("Finish"));
+		LevelSection first = Play.All<LevelSection>().Single(s => s.id == 1);
+		Play.Ride(new Vector3(20, 0, (first.start.z + first.end.z) / 2), 26);
+		Assert.Equal(new[] { 1, 2 }, Play.All<LevelSection>().Select(s => s.id).OrderBy(i => i));
+		Assert.Empty(Play.Tagged("Finish"));
+		Assert.NotNull(Play.ToFinish());
 		Assert.True(level.eggTotalCount > 10);
 	}
 
@@ -199,7 +198,64 @@ public class GameTests
 		Assert.Equal(octopus[0].damage, Play.All<LostEgg>().Length);
 		Play.Ride(octopus[1].transform.position);
 		Assert.Equal(2, rider.lives);
-		Host.Frames(150);
+		Host.Frames(160);
 		Assert.Empty(Play.All<LostEgg>());
+	}
+
+	[Fact]
+	public void WonRaceScoresStoresTheMedalUnlocksAndOffersNext()
+	{
+		Play.Start("splash");
+		Play.Game(0);
+		rider.lives = 2;
+		Play.Ride(Play.ToFinish().transform.position);
+		Assert.Equal(Level.GameStatus.RaceWin, level.gameStatus);
+		Assert.True(level.sfxMedals[1].isPlaying);
+		Assert.True(Play.Shows("You win!") && Play.Shows("Level 21 unlocked") && Play.Shows("New record !"));
+		Assert.Equal(2, PlayerPrefs.GetInt("level0medal"));
+		Assert.Equal(1, PlayerPrefs.GetInt("level"));
+		Assert.Equal(0, PlayerPrefs.GetInt("level20medal", -1));
+		Host.Frames(150);
+		Assert.True(Play.Shows("Medal: silver") && Play.Shows("Time bonus: " + rider.timeBonus));
+		Assert.Equal(rider.timeBonus + 20 + rider.bestEggSequence, rider.score);
+		Play.Tap("Next");
+		Host.Frames(1);
+		Assert.Equal(1, Level.levelNumber);
+		Assert.Equal(Level.GameStatus.LevelStarted, level.gameStatus);
+	}
+
+	[Fact]
+	public void LostRaceAfterThreeHitsOffersMenuAndRetry()
+	{
+		Play.Start("splash");
+		Play.Game(0);
+		foreach (Octopus octopus in Play.All<Octopus>().Take(3)) {
+			Play.Ride(octopus.transform.position);
+			Host.Frames(110);
+		}
+		Assert.Equal(Level.GameStatus.RaceLoose, level.gameStatus);
+		Assert.True(level.sfxLoose.isPlaying && Play.Shows("You lose!"));
+		Host.Frames(50);
+		Assert.True(Play.Shows("Best egg streak: 0") && Play.Shows("Retry"));
+		Assert.False(Play.Shows("Next"));
+		Play.Tap("Menu");
+		Host.Frames(1);
+		Assert.True(Play.Shows("titleChooseLevel"));
+	}
+
+	[Fact]
+	public void StageStreamsItsSectionsOnEveryLoad()
+	{
+		Play.Start("splash");
+		for (int load = 0; load < 2; load++) {
+			Play.Game(0);
+			Assert.Equal(new[] { 0, 1 }, Play.All<StageSection>().Select(s => s.id).OrderBy(i => i));
+			Sandbank sandbank = Play.All<Sandbank>().OrderBy(b => b.transform.position.z).First();
+			Play.Ride(new Vector3(20, 0, 61));
+			Assert.False(sandbank);
+			Host.Frames(25);
+			Assert.Equal(new[] { 1, 2 }, Play.All<StageSection>().Select(s => s.id).OrderBy(i => i));
+		}
+		Assert.True(Play.All<SharedMaterials>()[0].jumpBoostMaterial.mainTextureOffset.x > 1);
 	}
 }

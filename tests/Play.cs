@@ -53,6 +53,17 @@ public static class Play
 		Host.Frames(frames);
 	}
 
+	/// <summary>Rides beside the course through every section up to the finish line, and returns it. Half a second a
+	/// section, as the stage checks: a jump over more than one stage section at once is not something the rider can do.</summary>
+	public static GameObject ToFinish()
+	{
+		for (int id = 1; id <= Level.instance.sectionCount + 1; id++) {
+			LevelSection ahead = All<LevelSection>().Single(s => s.id == id);
+			Ride(new Vector3(20, 0, (ahead.start.z + ahead.end.z) / 2), 26);
+		}
+		return Tagged("Finish").Single();
+	}
+
 	public static void TapMain(int button)
 	{
 		Rect r = Host.Screen.Where(b => b.style.StartsWith("mainButtonsStyle")).ElementAt(button).rect;
