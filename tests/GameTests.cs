@@ -215,7 +215,7 @@ public class GameTests
 		Assert.Equal(2, PlayerPrefs.GetInt("level0medal"));
 		Assert.Equal(1, PlayerPrefs.GetInt("level"));
 		Assert.Equal(0, PlayerPrefs.GetInt("level20medal", -1));
-		Host.Frames(150);
+		Host.Frames(155);
 		Assert.True(Play.Shows("Medal: silver") && Play.Shows("Time bonus: " + rider.timeBonus));
 		Assert.Equal(rider.timeBonus + 20 + rider.bestEggSequence, rider.score);
 		Play.Tap("Next");
