@@ -117,13 +117,13 @@ public class JobTests
 	}
 
 	[Theory]
-	[InlineData(RuntimePlatform.LinuxPlayer, "OpenURL: http://127.0.0.1:8642/display?scoreboard=turtlesurf&guid=")]
-	[InlineData(RuntimePlatform.WindowsWebPlayer, "ExternalEval: document.getElementById('scores').src = \"http://127.0.0.1:8642/display?scoreboard=turtlesurf&guid=")]
+	[InlineData(RuntimePlatform.LinuxPlayer, "OpenURL: ")]
+	[InlineData(RuntimePlatform.WindowsWebPlayer, "ExternalEval: document.getElementById('scores').src = \"")]
 	public void HighscoresButtonOpensTheDisplayPageWithTheDeviceId(RuntimePlatform platform, string logged)
 	{
 		Play.Menu(MainMenuGUI.ScreenMenu.LevelSelection, platform);
 		Play.Tap("Highscores");
-		Assert.Contains(Play.log, l => l.StartsWith(logged + PlayerPrefs.GetString("GUID")));
+		Assert.Contains(logged + Scenes.scoreServer + "display?scoreboard=turtlesurf&guid=" + PlayerPrefs.GetString("GUID") + "&os=" + platform + (logged.Length > 9 ? "\";" : ""), Play.log);
 	}
 
 	[Fact]
