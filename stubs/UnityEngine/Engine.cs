@@ -112,8 +112,7 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine c = new Coroutine { owner = owner };
-			c.stack.Push(routine);
+			Coroutine c = new Coroutine { owner = owner, routine = routine };
 			coroutines.Add(c);
 			Step(c);
 			return c;
@@ -125,23 +124,17 @@ namespace UnityEngine
 				case WaitForSeconds w: return Time.time >= w.until;
 				case WWW www: return www.isDone;
 				case AsyncOperation op: return op.isDone;
-				case Coroutine inner: return inner.done;
 				default: return true;
 			}
 		}
 
 		static void Step(Coroutine c)
 		{
-			while (c.stack.Count > 0) {
-				if (!c.owner) break;
-				IEnumerator top = c.stack.Peek();
-				if (!top.MoveNext()) { c.stack.Pop(); continue; }
-				if (top.Current is IEnumerator nested) { c.stack.Push(nested); continue; }
-				c.waitFor = top.Current;
+			if (c.owner && c.routine.MoveNext()) {
+				c.waitFor = c.routine.Current;
 				if (c.waitFor is WaitForSeconds w) w.until = Time.time + w.seconds;
 				return;
 			}
-			c.done = true;
 			coroutines.Remove(c);
 		}
 

@@ -154,9 +154,8 @@ namespace UnityEngine
 	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
-		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal IEnumerator routine;
 		internal object waitFor;
-		internal bool done;
 	}
 
 	/// <summary>Parent chain: world position and rotation come from the parent's; scale is not inherited.</summary>

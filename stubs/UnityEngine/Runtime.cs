@@ -65,15 +65,13 @@ namespace UnityEngine
 		public bool isDone { get; internal set; }
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float seconds, until;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
+	public sealed class WaitForFixedUpdate { }
 
 	/// <summary>Preferences, kept in memory for the run.</summary>
 	public static class PlayerPrefs
