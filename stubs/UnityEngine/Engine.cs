@@ -9,12 +9,12 @@ namespace UnityEngine
 {
 	static class Engine
 	{
-		internal class Pending { public MonoBehaviour owner; public string method; public float due; }
+		internal class Pending { public MonoBehaviour owner; public string method; public int due; }
 
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<Pending> invokes = new List<Pending>();
-		static List<(Object target, float due)> destroys = new List<(Object, float)>();
+		static List<(Object target, int due)> destroys = new List<(Object, int)>();
 		internal static string pendingScene;
 		internal static int pendingFrames;
 		internal static AsyncOperation pendingOperation;
@@ -89,9 +89,12 @@ namespace UnityEngine
 			return map[original];
 		}
 
+		/// <summary>The frame at which a delay of game time has passed; counted in frames, so timing never depends on the clock's rounding.</summary>
+		internal static int Due(float seconds) { return Time.frameCount + (int)Math.Ceiling(seconds / Time.deltaTime - 0.001f); }
+
 		internal static void Destroy(Object obj, float delay)
 		{
-			if (obj) destroys.Add((obj, Time.time + delay));
+			if (obj) destroys.Add((obj, Due(delay)));
 		}
 
 		static void Kill(Object obj)
@@ -121,7 +124,7 @@ namespace UnityEngine
 		static bool Ready(object wait)
 		{
 			switch (wait) {
-				case WaitForSeconds w: return Time.time >= w.until;
+				case WaitForSeconds w: return Time.frameCount >= w.until;
 				case WWW www: return www.isDone;
 				case AsyncOperation op: return op.isDone;
 				default: return true;
@@ -132,7 +135,7 @@ namespace UnityEngine
 		{
 			if (c.owner && c.routine.MoveNext()) {
 				c.waitFor = c.routine.Current;
-				if (c.waitFor is WaitForSeconds w) w.until = Time.time + w.seconds;
+				if (c.waitFor is WaitForSeconds w) w.until = Due(w.seconds);
 				return;
 			}
 			coroutines.Remove(c);
@@ -154,7 +157,7 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToArray())
 				if (!c.owner) coroutines.Remove(c);
 				else if (Ready(c.waitFor)) Step(c);
-			foreach (Pending p in invokes.Where(p => p.due <= Time.time).ToArray()) {
+			foreach (Pending p in invokes.Where(p => p.due <= Time.frameCount).ToArray()) {
 				invokes.Remove(p);
 				if (p.owner) Method(p.owner.GetType(), p.method).Invoke(p.owner, null);
 			}
@@ -163,7 +166,7 @@ namespace UnityEngine
 			GUI.BeginFrame();
 			Each("OnGUI");
 			GUI.EndFrame();
-			foreach (var d in destroys.Where(d => d.due <= Time.time).ToArray()) {
+			foreach (var d in destroys.Where(d => d.due <= Time.frameCount).ToArray()) {
 				destroys.Remove(d);
 				if (d.target) Kill(d.target);
 			}

@@ -148,7 +148,7 @@ namespace UnityEngine
 		/// <summary>Runs the routine at once up to its first yield; it goes on in later frames until done or its object dies.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
-		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Pending { owner = this, method = methodName, due = Time.time + time }); }
+		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Pending { owner = this, method = methodName, due = Engine.Due(time) }); }
 	}
 
 	public sealed class Coroutine

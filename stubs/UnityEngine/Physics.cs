@@ -25,8 +25,8 @@ namespace UnityEngine
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
 			switch (mode) {
-				case ForceMode.Force: pushed += force / mass * 0.02f * Time.timeScale; break;
-				case ForceMode.Acceleration: pushed += force * 0.02f * Time.timeScale; break;
+				case ForceMode.Force: pushed += force / mass * Time.deltaTime; break;
+				case ForceMode.Acceleration: pushed += force * Time.deltaTime; break;
 				case ForceMode.Impulse: pushed += force / mass; break;
 				default: pushed += force; break;
 			}

@@ -67,7 +67,8 @@ namespace UnityEngine
 
 	public sealed class WaitForSeconds
 	{
-		internal float seconds, until;
+		internal float seconds;
+		internal int until;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
