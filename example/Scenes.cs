@@ -120,7 +120,13 @@ public static class Scenes
 		Highscores scores = host.AddComponent<Highscores>();
 		scores.secretKey = secretKey;
 		scores.addScoreUrl = scoreServer + "addscore?";
-		scores.displayScoreUrl = scoreServer + "display?scoreboard=turtlesurf";
+		scores.displayScoreUrl = scoreServer + "display?scoreboard=" + Board("globalScoreBoard");
+	}
+
+	/// <summary>A scoreboard name as HighscorePosting holds it.</summary>
+	public static string Board(string constant)
+	{
+		return (string)typeof(HighscorePosting).GetField(constant, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 	}
 
 	static T Item<T>(T item, FoamQuad foam, int damage = 0) where T : Item

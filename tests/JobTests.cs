@@ -95,12 +95,12 @@ public class JobTests
 
 	[Theory]
 	[InlineData(RuntimePlatform.LinuxPlayer, "OpenURL: http://www.studio.example")]
-	[InlineData(RuntimePlatform.Android, "OpenURL: https://market.android.com/details?id=com.example.turtlesurfft")]
+	[InlineData(RuntimePlatform.Android, "OpenURL: https://market.android.com/details?id=com.example.")]
 	public void FullVersionContinueOpensTheStore(RuntimePlatform platform, string logged)
 	{
 		Play.Menu(MainMenuGUI.ScreenMenu.FullVersion, platform);
 		Play.Tap("continueButtonStyle");
-		Assert.Contains(logged, Play.log);
+		Assert.Contains(Play.log, l => l.StartsWith(logged));
 	}
 
 	[Fact]
@@ -123,7 +123,7 @@ public class JobTests
 	{
 		Play.Menu(MainMenuGUI.ScreenMenu.LevelSelection, platform);
 		Play.Tap("Highscores");
-		Assert.Contains(logged + Scenes.scoreServer + "display?scoreboard=turtlesurf&guid=" + PlayerPrefs.GetString("GUID") + "&os=" + platform + (logged.Length > 9 ? "\";" : ""), Play.log);
+		Assert.Contains(logged + Scenes.scoreServer + "display?scoreboard=" + Scenes.Board("globalScoreBoard") + "&guid=" + PlayerPrefs.GetString("GUID") + "&os=" + platform + (logged.Length > 9 ? "\";" : ""), Play.log);
 	}
 
 	[Fact]

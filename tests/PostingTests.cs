@@ -36,8 +36,8 @@ public class PostingTests
 		try {
 			WinAndType(platform, "ABC");
 			int score = Player.instance.score;
-			Assert.Contains("ABC " + score, Board("turtlesurf01"));
-			Assert.Contains("ABC " + score, Board("turtlesurf"));
+			Assert.Contains("ABC " + score, Board(string.Format(Scenes.Board("levelScoreBoard"), 1)));
+			Assert.Contains("ABC " + score, Board(Scenes.Board("globalScoreBoard")));
 			Assert.Equal(1, PlayerPrefs.GetInt("level0scorePosted"));
 			Assert.Equal(score, PlayerPrefs.GetInt("TopScorePosted"));
 			Assert.Equal("ABC", PlayerPrefs.GetString("TopScoreOwner"));
