@@ -9,10 +9,9 @@ public class EggSpawner {
 		Level.instance.eggTotalCount = 0;
 	}
 	
-	public static GameObject Spawn(GameObject egg, Vector3 position, Transform parent){
+	public static void Spawn(GameObject egg, Vector3 position, Transform parent){
 		GameObject go = Object.Instantiate(egg, position, Quaternion.identity) as GameObject;
 		go.transform.parent = parent;
 		Level.instance.eggTotalCount++;
-		return go;
 	}
 }
