@@ -71,7 +71,7 @@ namespace UnityEngine
 						object v = f.GetValue(copy);
 						if (f.DeclaringType == typeof(Component) || v == null) continue;
 						if (v is Object o && map.TryGetValue(o, out Object mapped)) f.SetValue(copy, mapped);
-						else if (v is Array a && !(v is string)) {
+						else if (v is Array a) {
 							Array c2 = (Array)a.Clone();
 							for (int i = 0; i < c2.Length; i++)
 								if (c2.GetValue(i) is Object e && map.TryGetValue(e, out Object m2)) c2.SetValue(m2, i);
