@@ -145,7 +145,7 @@ public static class Scenes
 		riderObject.AddComponent<Rigidbody>();
 		riderObject.AddComponent<SphereCollider>().radius = 0.6f;
 		Player player = riderObject.AddComponent<Player>();
-		player.forwardForce = 10;
+		player.forwardForce = 7;
 		player.jumpForce = 300;
 		player.turtleFoam = Make("turtleFoam", "Untagged", Vector3.zero);
 		player.turtleFoam.AddComponent<MeshRenderer>().Named("turtleFoam");
@@ -278,6 +278,7 @@ public static class Scenes
 			Child(root, Prefab<PatternSpawner>("patternSpawner").gameObject, new Vector3(0, 0, 17)).GetComponent<PatternSpawner>().patterns = patterns;
 			Child(root, powerRing.gameObject, new Vector3(-9, 0, 28));
 			Child(root, cameraView, new Vector3(9, 3, 30));
+			Child(root, level.eelPrefab.gameObject, new Vector3(-5, 0, 8));
 			Child(root, Prefab<IslandObstacle>("islandObstacle").gameObject, new Vector3(-12, 0, 5)).GetComponent<IslandObstacle>().models = level.islandPrefab.models;
 			Child(root, Prefab<IslandLow>("islandLow").gameObject, new Vector3(12, 0, 25)).GetComponent<IslandLow>().models = level.islandPrefab.models;
 			Child(root, level.mountainPrefab.gameObject, new Vector3(-60, 0, 20));

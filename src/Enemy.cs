@@ -12,4 +12,8 @@ public class Enemy : Item {
 	public virtual void OnPlayerHit(GameObject player){
 		
 	}
+	
+	public void Die(){
+		blown = true;
+	}
 }

@@ -87,11 +87,11 @@ public class LevelScore
 		LevelScore l = new LevelScore();
 		l.Read(level);
 		int best = l.score;
-		l.score = score;
-		// A higher score than the stored one clears the posted flag so it gets submitted again.
+		// A higher score than the stored one is stored and clears the posted flag so it gets submitted again.
 		// The return value is the score stored before this call.
 		if(score > best)
 		{
+			l.score = score;
 			l.posted = 0;
 		}
 		l.Write();

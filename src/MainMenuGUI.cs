@@ -735,9 +735,8 @@ public class MainMenuGUI : MonoBehaviour
 		rect.y = rectBackground.y + rectBackground.height - rect.height / 2 - 8 * scaleFactor;
 		if (GUI.Button(rect, string.Empty, settingsButtonStyle))
 		{
-			// Opens the control settings without loading preferences first, unlike the Options
-			// path.
 			screen = ScreenMenu.SettingsControlMode;
+			Level.LoadPreferences();
 		}
 	}
 	void OptionsScreen(Rect rectBackground) {

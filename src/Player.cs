@@ -310,15 +310,15 @@ public class Player:MonoBehaviour
 		float	lateralMagnitude		= -smoothedAccel.y * Player.accelSensitivity;
 		
 		speed							= rigidbody.velocity.magnitude;
-		localVelocity					= transform.InverseTransformDirection(rigidbody.velocity);
 		
-		// Speed is capped at 10 (sqrMagnitude 100). speed and localVelocity are read before the
-		// clamp, so they can still hold the unclamped value for this step.
+		// Speed is capped at 10 (sqrMagnitude 100). speed is read before the clamp, so it can
+		// still hold the unclamped value for this step.
 		if (rigidbody.velocity.sqrMagnitude > 100)
 		{
 			print("CLAMPED : " + rigidbody.velocity.sqrMagnitude);
 			rigidbody.velocity			= rigidbody.velocity.normalized * 10;
 		}
+		localVelocity					= transform.InverseTransformDirection(rigidbody.velocity);
 
 		#region Water Management
 		// Below waterLevel, a jump ends only once the body is falling (velocity.y < 0). A rising

@@ -51,7 +51,6 @@ public class SuperPowerBoost : MonoBehaviour {
 	void OnTriggerEnter( Collider other ) {
 
 		if(other.gameObject.tag == "shark") {
-			// SendMessage needs a Die receiver on the shark or it logs an error.
 			other.gameObject.SendMessage("Die");
 			Blow(other.gameObject);
 		}

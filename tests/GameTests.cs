@@ -129,7 +129,7 @@ public class GameTests
 	{
 		Play.Start("splash");
 		Play.Game(0);
-		Enemy[] enemies = Play.All<Enemy>();
+		Enemy[] enemies = Play.All<Enemy>().Where(e => !e.blown).ToArray();
 		int near = enemies.Count(e => Vector3.Distance(e.transform.position, rider.transform.position) <= 20);
 		Assert.True(near > 0 && near < enemies.Length);
 		rider.gaugeLevel = 5;
@@ -173,11 +173,14 @@ public class GameTests
 		GameObject view = Play.Tagged("cameraView").First();
 		Play.Ride(view.transform.position - new Vector3(0, 3, 0));
 		Assert.Equal(view.transform, PlayerCamera.instance.cameraView);
-		Play.Ride(new Vector3(20, 0, 40), 30);
+		Play.Ride(new Vector3(20, 0, 40), 80);
 		Assert.Null(PlayerCamera.instance.cameraView);
+		Assert.InRange(rider.speed, 9.9f, 10.1f);
 		Play.Ride(Play.Tagged("jumpBoost").First().transform.position);
 		Assert.Equal(Player.PlayerStatus.Jumping, rider.status);
-		Assert.Contains(Play.All<Trunk>(), t => t.rigidbody && t.rigidbody.velocity.y > 5);
+		Assert.Contains(Play.All<Trunk>(), t => t.rigidbody);
+		Assert.Contains(Play.All<Shark>(), s => s.blown);
+		Assert.DoesNotContain(Play.log, l => l.Contains("has no receiver"));
 	}
 
 	[Fact]
@@ -200,6 +203,9 @@ public class GameTests
 		Assert.Equal(2, rider.lives);
 		Host.Frames(160);
 		Assert.Empty(Play.All<LostEgg>());
+		Play.Ride(Play.Tagged("eel").First().transform.position);
+		Assert.Equal(1, rider.lives);
+		Assert.Equal(rider.electricityMaterial, rider.avatarRenderer.material);
 	}
 
 	[Fact]

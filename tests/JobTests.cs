@@ -63,6 +63,9 @@ public class JobTests
 	public void HowToPlayPagesGoForwardBackAndToSettings()
 	{
 		Play.Menu(MainMenuGUI.ScreenMenu.Options);
+		PlayerPrefs.SetInt("accelControl", 0);
+		PlayerPrefs.SetFloat("accelSensitivity", 8);
+		Player.accelControl = true;
 		Play.Tap("howToPlayButtonStyle");
 		Assert.True(Play.Shows("howToPlayTexture1"));
 		for (int page = 2; page <= 4; page++) Play.Tap("rightArrowStyle");
@@ -73,6 +76,8 @@ public class JobTests
 		Assert.True(Play.Shows("controlModeTexture"));
 		Play.Tap("menuButtonStyle");
 		Assert.Equal(3, Host.Screen.Count(b => b.style.StartsWith("mainButtonsStyle")));
+		Assert.Equal(0, PlayerPrefs.GetInt("accelControl"));
+		Assert.Equal(8f, PlayerPrefs.GetFloat("accelSensitivity"));
 	}
 
 	[Fact]

@@ -18,7 +18,7 @@ public class RuleTests
 		LevelScore.SetLevelScore(4, 50);
 		LevelScore.PostedLevelScore(4);
 		Assert.Equal(50, LevelScore.SetLevelScore(4, 40));
-		LevelScore.GetLevelScore(4, out bool posted);
+		Assert.Equal(50, LevelScore.GetLevelScore(4, out bool posted));
 		Assert.True(posted);
 		LevelScore.SetLevelScore(4, 60);
 		Assert.Equal(60, LevelScore.GetLevelScore(4, out posted));
