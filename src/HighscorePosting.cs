@@ -28,9 +28,9 @@ public class HighscorePosting {
   public HighscorePosting(MonoBehaviour behaviour, int level, int score) {
     monoBehaviour = behaviour;
     levelNumber = level;
-    levelScore = score;
     
     oldLevelScore = LevelScore.GetLevelScore(levelNumber, out oldLevelScorePosted);
+    levelScore = Mathf.Max(score, oldLevelScore);
     totalScore = LevelScore.GetTotalScore() - oldLevelScore + levelScore;
     oldTotalScore = PlayerPrefs.GetInt("TopScorePosted", 0);
     scoreOwner = PlayerPrefs.GetString("TopScoreOwner", string.Empty);

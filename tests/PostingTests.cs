@@ -14,11 +14,12 @@ public class PostingTests
 	}
 
 	/// <summary>Wins level 1 on the platform and answers the name prompt when it comes.</summary>
-	static void WinAndType(RuntimePlatform platform, string name)
+	static void WinAndType(RuntimePlatform platform, string name, int storedBest = 0)
 	{
 		Scenes.scoreServer = "http://127.0.0.1:" + port + "/";
 		Scenes.secretKey = "test-key";
 		Play.Start("splash", platform);
+		PlayerPrefs.SetInt("level0score", storedBest);
 		Play.Game(0, platform);
 		Play.Ride(Play.ToFinish().transform.position);
 		Host.Frames(160 + 260);
@@ -42,6 +43,21 @@ public class PostingTests
 			Assert.Equal(score, PlayerPrefs.GetInt("TopScorePosted"));
 			Assert.Equal("ABC", PlayerPrefs.GetString("TopScoreOwner"));
 			Assert.True(Play.Shows("Retry"));
+		} finally {
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void AnUnpostedBestAboveTheRaceIsPostedAsTheLevelScoreAndInTheTotal()
+	{
+		HighscoreServer server = new HighscoreServer(port, "test-key");
+		try {
+			WinAndType(RuntimePlatform.Android, "LOW", 500);
+			Assert.True(Player.instance.score < 500);
+			Assert.Contains("LOW 500", Board(string.Format(Scenes.Board("levelScoreBoard"), 1)));
+			Assert.Contains("LOW 500", Board(Scenes.Board("globalScoreBoard")));
+			Assert.Equal(1, PlayerPrefs.GetInt("level0scorePosted"));
 		} finally {
 			server.Stop();
 		}
