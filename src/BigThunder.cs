@@ -8,6 +8,8 @@ public class BigThunder : VerticalQuad {
 
 	public static int instanceCount = 0;
 	
+	private int cntr;
+	
 	public override void Start(){
 		instanceCount++;
 		
@@ -17,7 +19,7 @@ public class BigThunder : VerticalQuad {
 	}
 	
 	void FixedUpdate(){
-		if(Time.frameCount % 3 == 0){
+		if(++cntr % 3 == 0){
 			Vector2 o = renderer.material.mainTextureOffset;
 			o.x += 1f/6f;
 			renderer.material.mainTextureOffset = o;

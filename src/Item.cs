@@ -19,6 +19,7 @@ public class Item : MonoBehaviour {
 	public AudioClip[] blowClips;
 	
 	protected FoamQuad foam;
+	ProximityTrigger proximityTrigger;
 	
 	protected virtual void Start (){
 		
@@ -41,6 +42,7 @@ public class Item : MonoBehaviour {
 			ProximityTrigger trigger = go.AddComponent<ProximityTrigger>();
 			trigger.radius = proximityTriggerRadius;
 			trigger.parentItem = this;
+			proximityTrigger = trigger;
 		}
 	}
 
@@ -56,7 +58,7 @@ public class Item : MonoBehaviour {
 		}
 		
 		// choose random sound
-		if(blowClips != null && blowClips.Length > 0){
+		if(blowSoundSource && blowClips != null && blowClips.Length > 0){
 			blowSoundSource.clip = blowClips[Random.Range(0, blowClips.Length)];
 		}
 		
@@ -170,7 +172,7 @@ public class Item : MonoBehaviour {
 	
 	public void DisableCollision(float duration = 0){
 		
-		ProximityTrigger triggerObject = GetComponent<ProximityTrigger>();
+		ProximityTrigger triggerObject = proximityTrigger;
 		if(triggerObject != null){
 			Physics.IgnoreCollision(triggerObject.collider, Player.instance.collider);
 		}
@@ -185,7 +187,7 @@ public class Item : MonoBehaviour {
 	
 	public void EnableCollision(){
 		
-		ProximityTrigger triggerObject = GetComponent<ProximityTrigger>();
+		ProximityTrigger triggerObject = proximityTrigger;
 		if(triggerObject != null){
 			Physics.IgnoreCollision(triggerObject.collider, Player.instance.collider, false);
 		}

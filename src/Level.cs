@@ -543,6 +543,12 @@ public class Level : MonoBehaviour {
 		
 	}
 	
+	// A bonus level's score and medal are stored after the levels (40 to 42), not at its course
+	// number.
+	int scoreLevel {
+		get { return levelNumber < levelCount ? levelNumber : levelCount + bonusLevelNumber - 1; }
+	}
+	
 	public void OnRaceWin(){
 		
 		// security
@@ -568,12 +574,12 @@ public class Level : MonoBehaviour {
 		int currentLevel = LevelScore.GetUnlockedLevel();
 		
 		LevelScore levelScore = new LevelScore();		
-		levelScore.Read(levelNumber);
+		levelScore.Read(scoreLevel);
 		if(Player.instance.score > levelScore.score){
 			NewRecord();
 		}
 		
-		if(levelNumber < levelCount +3)
+		if(scoreLevel < levelCount +3)
 		{
 			if(medal > levelScore.medal){
 				levelScore.medal = medal;
@@ -654,7 +660,7 @@ public class Level : MonoBehaviour {
 		gui.OnRaceOverMenu();
 		
 		// activate scoreboard if necessary
-		highscorePosting = new HighscorePosting(this, levelNumber, Player.instance.score);		
+		highscorePosting = new HighscorePosting(this, scoreLevel, Player.instance.score);		
 		if(highscorePosting.newPost){
 			Invoke("InitiateScorePostSequence", 5);
 		}else{

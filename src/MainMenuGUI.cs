@@ -958,8 +958,8 @@ public class MainMenuGUI : MonoBehaviour
 		float angle;
 		float radius;
 		// Advances the highlight ten steps per second: Time.time*10 mod 10 gives 0..9.99, and
-		// adding 1 after truncation gives 1..10.
-		int current = (int)((Time.time * 10) % 10) + 1;
+		// truncation gives the egg 0..9.
+		int current = (int)((Time.time * 10) % 10);
 		
 		radius = Mathf.Min(Screen.width, Screen.height) * 0.25f;
 		// The egg size is unscaled here, unlike the menu pages, because scaleFactor is not

@@ -23,8 +23,8 @@ public class PatternSpawner : MonoBehaviour
 		{
 			// Near the end of the table the window falls back to the last segments, and Max keeps
 			// min from going below zero.
-			min = Mathf.Max(0, patterns.Length - (levelPatternCount + 1));
-			max = patterns.Length - 1;
+			min = Mathf.Max(0, patterns.Length - levelPatternCount);
+			max = patterns.Length;
 		}
 		instance = Instantiate(patterns[Random.Range(min, max)], transform.position, Quaternion.identity) as GameObject;
 		instance.transform.position = transform.position;

@@ -130,9 +130,9 @@ public class Player:MonoBehaviour
 		runningOnSmartPhone					=
 			Application.platform			== RuntimePlatform.IPhonePlayer ||
 			Application.platform			== RuntimePlatform.Android;
-		// Key steering is turned on only off mobile. The device-tilt path runs when accelControl
-		// is false on a phone.
-		Player.accelControl					= !runningOnSmartPhone;
+		// Off mobile the flag is set (keys steer there). On a phone it keeps the stored mode: the
+		// device-tilt path runs when accelControl is true, the touch buttons when it is false.
+		Player.accelControl					= Player.accelControl || !runningOnSmartPhone;
 		
 		status								= PlayerStatus.InAir;
 		statusTime							= 0.0f;

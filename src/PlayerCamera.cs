@@ -96,7 +96,7 @@ public class PlayerCamera : MonoBehaviour {
 			float delta = 1 + Level.instance.tGameStatusChange - Time.timeSinceLevelLoad;
 
 			targetPosition = Player.instance.transform.position + Player.instance.transform.forward*o2.z*delta;
-			targetPosition.x = Mathf.Sin(delta-1);
+			targetPosition.x += Mathf.Sin(delta-1);
 			targetPosition.y += o2.y + Mathf.Sin(delta-1)/2;
 
 			transform.position = targetPosition;

@@ -59,7 +59,7 @@ public class Shark : Enemy {
 		
 		f.y = 2;
 		
-		transform.LookAt(f);		
+		transform.LookAt(transform.position + f);		
 		
 		// The rigidbody is added only if missing. Either way it is reset to free, gravity-driven
 		// motion.

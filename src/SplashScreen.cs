@@ -69,7 +69,7 @@ public class SplashScreen : MonoBehaviour {
 		int i;
 		float d, a, b;
 		// s advances one step every tenth of a second.
-		int s = ((int)(Time.time*10))%10+1;
+		int s = ((int)(Time.time*10))%10;
 
 		b = Mathf.Min(Screen.width, Screen.height)*0.25f;
 

@@ -26,7 +26,7 @@ public class Stage : MonoBehaviour {
 			yield break;
 		}
 
-		for(int i = 0; i < frontSectionCount; i++) {
+		for(int i = 0; i < Mathf.Min(frontSectionCount, sections.Length); i++) {
 			// The first sections are laid end to end, at z = 0 and z = 35.
 			Vector3 pos = Vector3.forward * i * 35;
 			StageSection section = Instantiate(sections[i], pos, Quaternion.identity)
@@ -84,7 +84,8 @@ public class Stage : MonoBehaviour {
 		if(sections.Length > c.id+1) {
 			// Sections are chosen by the last section's id, so their order in the array is the
 			// course order.
-			StageSection ns = Instantiate(sections[c.id+1]) as StageSection;
+			StageSection ns = Instantiate(sections[c.id+1], Vector3.forward * (c.id+1) * 35, Quaternion.identity)
+												as StageSection;
 			ns.nextSection = null;
 			c.nextSection = ns;
 		}

@@ -34,9 +34,9 @@ public class Thunder : VerticalQuad {
 			transform.position = v;
 		}
 
-		// Advances one frame on every third frame count. At an offset of 1 the bolt decrements the
+		// Advances one frame on every third physics step. At an offset of 1 the bolt decrements the
 		// count and removes itself.
-		if(Time.frameCount % 3 == 0) {
+		if(cntr % 3 == 0) {
 			Vector2 o = renderer.material.mainTextureOffset;
 			o.x += 1f/6f;
 			renderer.material.mainTextureOffset = o;

@@ -228,6 +228,12 @@ public class GameTests
 		Host.Frames(1);
 		Assert.Equal(1, Level.levelNumber);
 		Assert.Equal(Level.GameStatus.LevelStarted, level.gameStatus);
+
+		Play.Game(40);
+		Play.Ride(Play.ToFinish().transform.position);
+		Host.Frames(160);
+		Assert.Equal(rider.lives, PlayerPrefs.GetInt("level40medal"));
+		Assert.Equal(rider.score, PlayerPrefs.GetInt("level40score"));
 	}
 
 	[Fact]

@@ -48,7 +48,7 @@ public class RuleTests
 
 	[Theory]
 	[InlineData(1, new[] { "pattern1", "pattern2", "pattern3" })]
-	[InlineData(5, new[] { "pattern2", "pattern3", "pattern4" })]
+	[InlineData(5, new[] { "pattern3", "pattern4", "pattern5" })]
 	public void PatternsAreChosenFromTheLevelsWindowFallingBackNearTheTablesEnd(int level, string[] window)
 	{
 		Play.Start("splash");
